@@ -35,7 +35,7 @@ commands() { grep -o 'doAction[0-9]' "$log" | tr '\n' ' '; }
 tick
 expect "no station" "$(text lblId) $(values)" "101 |||||||"
 
-# 4-5. Accions
+# Accions 1 i 2
 click 1 Reixa
 expect "action 1" "$(state 1), $(state 2), $(commands)" "disabled img/btnRed.png, enabled img/btnGreen.png, doAction1 "
 click 2 Gallineta
