@@ -241,20 +241,20 @@ namespace tfcWeb
 						txtHoraBat.Text = t.Moment.ToString("dd-MM-yyyy HH:mm:ss");
 					}
 
-					DateTime OpenRejaInstant = DateTime.MinValue;
-					DateTime CloseRejaInstant = DateTime.MinValue;
+					DateTime OpenInstant = DateTime.MinValue;
+					DateTime CloseInstant = DateTime.MinValue;
 
 					t = s.getLectura( enTFCmessageType.eQueryAnswerOpenReja );
 					if( t != null )
-						OpenRejaInstant = t.Moment;
+						OpenInstant = t.Moment;
 					t = s.getLectura( enTFCmessageType.eQueryAnswerCloseReja );
 					if( t != null )
-						CloseRejaInstant = t.Moment;
+						CloseInstant = t.Moment;
 
 					// Si l'obertura és posterior al tancament, vol dir que la reixa està oberta, si no, està tancada.
 					// Actualitzem el botó i la imatge que correspongui segons l'última acció
-					if( (OpenRejaInstant != DateTime.MinValue) && 
-						(OpenRejaInstant > CloseRejaInstant) )
+					if( (OpenInstant != DateTime.MinValue) && 
+						(OpenInstant > CloseInstant) )
 					{
 						btnAccio1.Enabled = false;		// Desactivem el botó (posicions finals)
 						imgAccio1.ImageUrl = "img/btnRed.png";
@@ -267,20 +267,20 @@ namespace tfcWeb
 
 					// Reset both instants so the second device is not judged by the first device's
 					// times.
-					OpenRejaInstant = DateTime.MinValue;
-					CloseRejaInstant = DateTime.MinValue;
+					OpenInstant = DateTime.MinValue;
+					CloseInstant = DateTime.MinValue;
 
 					t = s.getLectura( enTFCmessageType.eQueryAnswerOpenGallineta );
 					if( t != null )
-						OpenRejaInstant = t.Moment;
+						OpenInstant = t.Moment;
 					t = s.getLectura( enTFCmessageType.eQueryAnswerCloseGallineta );
 					if( t != null )
-						CloseRejaInstant = t.Moment;
+						CloseInstant = t.Moment;
 
 					// Si l'obertura és posterior al tancament, vol dir que la gallineta està oberta, si no, està tancada.
 					// Actualitzem el botó i la imatge que correspongui segons l'última acció
-					if( (OpenRejaInstant != DateTime.MinValue) &&
-						(OpenRejaInstant > CloseRejaInstant) )
+					if( (OpenInstant != DateTime.MinValue) &&
+						(OpenInstant > CloseInstant) )
 					{
 						btnAccio2.Enabled = false;		// Desactivem el botó (posicions finals)
 						imgAccio2.ImageUrl = "img/btnRed.png";
