@@ -206,8 +206,8 @@ namespace tfcWeb
 					t = s.getLectura( enTFCmessageType.eQueryAnswerLlum );
 					if( t != null )
 					{
-						// Levels outside 0..4, and unparsable text (read as 0, "Nula"), leave
-						// txtLlum empty, since it was cleared above.
+						// Levels outside 0..4 leave txtLlum empty, since it was cleared above;
+						// unparsable text is read as 0, "Nula".
 						switch( TextToInt32(t.Dades) )
 						{
 							case 0:

@@ -12,7 +12,7 @@ namespace tfcWeb
 	public class tfc : System.Web.UI.Page
 	{
 		/// <summary>
-		/// Page that hosts the station monitor control; the control does all polling and actions
+		/// Form that hosts the station monitor control; the control does all polling and actions
 		/// itself.
 		/// </summary>
 		protected HtmlForm frmTFC;
