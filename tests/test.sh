@@ -31,7 +31,7 @@ expect() {
 values() { for f in txtTemperatura txtHoraTemp txtLlum txtHoraLlum txtBateria txtHoraBat lblMsg; do echo -n "$(text $f)|"; done; }
 commands() { grep -o 'doAction[0-9]' "$log" | tr '\n' ' '; }
 
-# 1. Sense estació: tot en blanc
+# Sense estació: tot en blanc
 tick
 expect "no station" "$(text lblId) $(values)" "101 |||||||"
 
@@ -41,7 +41,7 @@ expect "action 1" "$(state 1), $(state 2), $(commands)" "disabled img/btnRed.png
 click 2 Gallineta
 expect "action 2" "$(state 2), $(commands)" "disabled img/btnRed.png, doAction1 doAction2 "
 
-# 2. Lectures
+# Lectures
 send Temperature 2345; send Llum 3; send Bateria 1210
 tick
 T='[0-3][0-9]-[01][0-9]-20[0-9][0-9] [0-2][0-9]:[0-5][0-9]:[0-5][0-9]'
@@ -51,7 +51,7 @@ send Temperature 9999 102
 tick
 expect "other station" "$(values)" "$before"
 
-# 3. Lectures il·legibles
+# Lectures il·legibles
 send Temperature abc; send Llum 9
 tick
 expect "unreadable temperature, light out of range" "$(text txtTemperatura)|$(text txtLlum)" "0.00 ºC|"
@@ -59,7 +59,7 @@ send Llum x
 tick
 expect "unreadable light" "$(text txtLlum)" "Nula"
 
-# 4. Estat dels dispositius
+# Estat dels dispositius
 send CloseReja; send OpenReja
 tick
 expect "grille opened" "$(state 1), $(state 2)" "disabled img/btnRed.png, enabled img/btnGreen.png"
